@@ -19,7 +19,7 @@ public class Tutorial1 : MonoBehaviour
 
     public TutorialDialog dialog;
     public GameObject losemenu;
-    public bool[] trigger = new bool[4];
+    public bool[] trigger = new bool[5];
 
     public TutorialDialog.Speech[] part1;
     public TutorialDialog.Speech[] part2;

@@ -200,6 +200,7 @@ public class player : MonoBehaviour
     public void Hurt() {
         // At most one hit per turn. Dash sets lastHurtTurn to the current turn to skip it.
         if(world.theWorld.turn <= lastHurtTurn) return;
+        lastHurtTurn = world.theWorld.turn;
         hp--;
 
         hurtfx.myHurtscreen.Aktivate();

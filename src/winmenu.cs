@@ -19,19 +19,21 @@ public class winmenu : MonoBehaviour
     public TimelineDragDropHandler timeline;
 
     /// <summary>
-    /// Replaced in Start by the level's expected turns.
+    /// Replaced in Awake, before OnEnable shows the totals, by the level's expected turns.
     /// </summary>
     int expectedTurnCount = 25;
 
-    void Start()
+    void Awake()
     {
         expectedTurnCount = world.theWorld.expectedTurns;
     }
 
     void OnEnable()
     {
-        // Banks the last turn's card score before it is shown and totalled.
+        // Banks the last turn's card score before it is shown and totalled, and drops the turn's
+        // results so the timeline does not score the emptied slots again.
         timeline.Clear();
+        player.thePlayer.cardSuccess.Clear();
         player.thePlayer.queue = string.Empty;
         par.text = (expectedTurnCount - world.theWorld.turn).ToString();
         pickups.text = player.thePlayer.pickupscollected.ToString();

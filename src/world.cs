@@ -8,11 +8,6 @@ public struct spotinformation
   public bool dead;
 }
 
-public interface IActor
-{
-  void NextMove();
-}
-
 /// <summary>
 /// Per-level data. Awake publishes the scene's instance as theWorld, which other scripts read in
 /// their Start.
