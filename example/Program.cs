@@ -77,12 +77,13 @@ public static class Program
                 Input.Release("mouse0");
                 Engine.Step();
                 break;
-            case "hover": Input.mousePosition = At(words[1]); Engine.Step(); break;
+            case "hover": Input.mousePosition = At(words[1]); break;
             case "key": Press(words[1], Input.mousePosition); break;
-            case "type": Find(words[1]).GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : ""; Engine.Step(); break;
+            case "type": Find(words[1]).GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : ""; break;
             case "wait": Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             default: throw new ArgumentException("commands: click, rclick, drag, hover, key, type, wait");
         }
+        Engine.Step();
     }
 
     static string Path(GameObject g) => g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
