@@ -51,7 +51,7 @@ namespace UnityEngine
         public static float Min(float a, float b) => Math.Min(a, b);
     }
 
-    public enum KeyCode { Space, Escape, S }
+    public enum KeyCode { Escape, S }
 
     /// <summary>Keys and mouse buttons pressed or released by the host read as down or up for one frame.</summary>
     public static class Input
