@@ -91,7 +91,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void The_first_tutorial_shows_the_move_card_and_runs_only_eight_moves()
+    public void The_first_tutorial_shows_the_move_card_runs_only_eight_moves_and_helps_after_a_hit()
     {
         Scene(1);
         Assert.Equal(new[] { "move" }, Enumerable.Range(0, 10).Select(i => Obj(Inv + i)).Where(g => g.activeSelf).Select(g => g.name));
@@ -101,7 +101,11 @@ public class TutorialTests
         for (int i = 0; i < 7; i++) Do("click " + Inv + "move");
         Assert.False(Get<UnityEngine.UI.Button>("Canvas/Ingame/Run").enabled);
         Do("click " + Inv + "move", "key space", "wait 5");
-        Assert.Equal(Cell(9, 1), player.thePlayer.cellPosition);
+        Assert.Equal(Cell(9, 2), player.thePlayer.cellPosition);
+        Assert.Equal(4, player.thePlayer.hp);
+        Assert.Equal("Ouch! You lost a heart.", Text("Canvas/Dialog/sentence"));
+        Assert.False(Obj("Canvas/Ingame/Inventory/jump").activeSelf);
+        Continue(1);
         Assert.True(Obj("Canvas/Ingame/Inventory/jump").activeSelf);
     }
 
@@ -117,7 +121,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void The_first_tutorial_moves_on_at_each_checkpoint_and_returns_to_the_safe_spot()
+    public void The_first_tutorial_moves_on_at_each_checkpoint_and_returns_to_the_safe_spot_after_a_fall()
     {
         Scene(1);
         var t = Get<Tutorial1>("Tutorial");
@@ -131,10 +135,8 @@ public class TutorialTests
             Assert.True(t.trigger[i]);
             Assert.Equal(8 + i, step.GetValue(t));
         }
-        At(Cell(3, 1));
-        player.thePlayer.Die();
-        Engine.Step();
-        Assert.Equal(Cell(21, 1), player.thePlayer.cellPosition);
+        Turn("TM");
+        Assert.Equal(Cell(21, 2), player.thePlayer.cellPosition);
         Assert.Equal(5, player.thePlayer.hp);
         Assert.Same(t.helpDead, t.dialog.speech);
     }

@@ -138,10 +138,10 @@ namespace UnityEngine
 
     public class Canvas : Behaviour { }
 
-    /// <summary>A box, one cell by default, around its object.</summary>
+    /// <summary>A box a little under one cell around its object, so objects in neighbouring cells do not touch.</summary>
     public class Collider2D : Behaviour
     {
-        public Vector2 size = new Vector2(1, 1);
+        public Vector2 size = new Vector2(0.9f, 0.9f);
 
         internal bool Overlaps(Collider2D o)
         {
