@@ -141,12 +141,10 @@ namespace UnityEngine
     /// <summary>A box a little under one cell around its object, so objects in neighbouring cells do not touch.</summary>
     public class Collider2D : Behaviour
     {
-        public Vector2 size = new Vector2(0.9f, 0.9f);
-
         internal bool Overlaps(Collider2D o)
         {
             Vector3 a = transform.position, b = o.transform.position;
-            return Math.Abs(a.x - b.x) < (size.x + o.size.x) / 2 && Math.Abs(a.y - b.y) < (size.y + o.size.y) / 2;
+            return Math.Abs(a.x - b.x) < 0.9f && Math.Abs(a.y - b.y) < 0.9f;
         }
     }
 
