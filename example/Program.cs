@@ -21,7 +21,7 @@ public static class Program
         Engine.Step();
         Console.WriteLine(Screen());
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length == 0) continue;
             Console.WriteLine("> " + line);

@@ -23,7 +23,7 @@ public class mute : MonoBehaviour {
     /// </summary>
     void Start() {
         if (world.theWorld != null) {
-            // grid stays null without world.theWorld, and De_activateGrit needs it.
+            // grid stays null without world.theWorld; De_activateGrit then flips only the marker and the setting.
             grid = world.theWorld.grid;
         }
 
@@ -59,13 +59,13 @@ public class mute : MonoBehaviour {
         if (gritactive) {
             gritactive = false;
             X_grit.SetActive(true);
-            grid.SetActive(false);
+            if (grid != null) grid.SetActive(false);
             globalsettings.me.grit = false;
         }
         else {
             gritactive = true;
             X_grit.SetActive(false);
-            grid.SetActive(true);
+            if (grid != null) grid.SetActive(true);
             globalsettings.me.grit = true;
         }
     }

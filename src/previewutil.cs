@@ -33,7 +33,9 @@ public static class PreviewUtil
 
         if (TypeName.Contains(".")) {
             var assemblyName = TypeName.Substring(0, TypeName.IndexOf('.'));
-            var assembly = Assembly.Load(assemblyName);
+            Assembly assembly;
+            try { assembly = Assembly.Load(assemblyName); }
+            catch (System.IO.FileNotFoundException) { return null; }
             if (null == assembly) return null;
             Type = assembly.GetType(TypeName);
             if (Type != null) return Type;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class quitgame : MonoBehaviour
 {
     public void Quit() {
-        // Kills the process immediately, bypassing Unity's normal shutdown callbacks.
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        // Ends the player through the engine's normal shutdown; the editor ignores it.
+        Application.Quit();
     }
 }

@@ -23,6 +23,9 @@ public class SceneTests
         Scene(0);
         Do("click Canvas/Menu/Main/Credits");
         Assert.Equal(15, Index);
+        Scene(0);
+        Do("click Canvas/Menu/Main/Quit");
+        Assert.True(Engine.quit);
     }
 
     [Fact]

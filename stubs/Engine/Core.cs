@@ -191,6 +191,12 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
+    public static class Application
+    {
+        /// <summary>Asks the host to end once the running frame is done.</summary>
+        public static void Quit() => Engine.quit = true;
+    }
+
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
@@ -212,6 +218,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         internal static int? pendingLoad;
         internal static bool loading;
+        public static bool quit;
         static int frame;
 
         class Routine
