@@ -264,7 +264,7 @@ public static class Scenes
             slot.gameObject.AddComponent<Outline>();
             var score = slot.gameObject.AddComponent<ScoreUpdateDisplay>();
             score.box = Img("box", slot.transform, x, 245, 40, 20, null, false).gameObject;
-            score.text = Text("text", score.box.transform, x, 245, "", false);
+            score.text = Text("text", score.box.transform, x, 245, "0", false);
             score.bar = Hidden(Img("bar", slot.transform, x, 245, 40, 4, null, false)).gameObject;
         }
         var inv = parts.inventory = Ui("Inventory", ingame.transform, 400, 80, 780, 60).AddComponent<InvDragHandler>();

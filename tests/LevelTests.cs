@@ -21,13 +21,14 @@ public class TurnTests
     public void Timeline_scores_the_square_of_the_streak_and_crosses_out_on_a_failure()
     {
         var p = Map("P..#", "####");
-        Do("click Canvas/Ingame/Inventory/move", "click Canvas/Ingame/Inventory/move", "click Canvas/Ingame/Inventory/move", "click Canvas/Ingame/Run");
+        Do("drag Canvas/Ingame/Inventory/move Canvas/Ingame/Timeline/1", "click Canvas/Ingame/Inventory/move", "click Canvas/Ingame/Inventory/move", "click Canvas/Ingame/Run");
         Program.Run(0.7f);
-        Assert.Equal("+4", Text("Canvas/Ingame/Timeline/1/box/text"));
+        Assert.Equal("+4", Text("Canvas/Ingame/Timeline/2/box/text"));
         Move();
-        Assert.Equal("-1", Text("Canvas/Ingame/Timeline/2/box/text"));
-        Assert.True(Obj("Canvas/Ingame/Timeline/0/bar").activeSelf);
+        Assert.Equal("-1", Text("Canvas/Ingame/Timeline/3/box/text"));
+        Assert.False(Obj("Canvas/Ingame/Timeline/0/bar").activeSelf);
         Assert.True(Obj("Canvas/Ingame/Timeline/1/bar").activeSelf);
+        Assert.True(Obj("Canvas/Ingame/Timeline/2/bar").activeSelf);
         Program.Run(1);
         Assert.Equal(-1, p.cardPlayingScore);
     }
