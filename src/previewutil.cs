@@ -16,9 +16,9 @@ public static class PreviewUtil
         var func = SpritePreview_t.GetMethod("RenderStaticPreview",
         new Type[] { typeof(Sprite), typeof(Color), typeof(int), typeof(int) });
         if (null == func) return null;
-        object[] parameters = new object[] { sprite, Color.white, (int)width, (int)height };
+        object[] parameters = new object[] { sprite, Color.white, width, height };
         object result = func.Invoke("RenderStaticPreview" , parameters);
-        return result is Texture2D ? result as Texture2D : null;
+        return result as Texture2D;
     }
 
     /// <summary>
