@@ -192,7 +192,7 @@ public class TimelineDragDropHandler : MonoBehaviour, IDragHandler, IEndDragHand
             {
                 if (RectTransformUtility.RectangleContainsScreenPoint(child.transform as RectTransform, eventData.position))
                 {
-                    draggedCard = (Image)Instantiate(child.GetComponent(typeof(Image)));
+                    draggedCard = Instantiate(child.GetComponent<Image>());
                     draggedCard.transform.SetParent(myCanvas.transform);
                     // Last sibling draws on top of the rest of the canvas.
                     draggedCard.transform.SetAsLastSibling();
