@@ -33,7 +33,7 @@ public class ScoreUpdateDisplay : MonoBehaviour
 
     public void CrossOut()
     {
-        if (text.text.ToCharArray()[0] == '+')
+        if (text.text[0] == '+')
         {
             bar.SetActive(true);
         }
