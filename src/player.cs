@@ -491,15 +491,14 @@ public class player : MonoBehaviour
 
     public void Jump()
     {
-        Vector3Int newCell;
-        // newCell holds a direction here, not a cell.
+        Vector3Int direction;
         if(facingright)
         {
-            newCell = ex;
+            direction = ex;
         }
         else
         {
-            newCell = new Vector3Int(-1, 0, 0);
+            direction = new Vector3Int(-1, 0, 0);
         }
         // The first cell up is required. The second cell up and the sideways step are each taken
         // only if passable. From (3,0) facing right with all clear, the player lands at (4,2).
@@ -510,9 +509,9 @@ public class player : MonoBehaviour
             {
                 cellPosition += ey;
             }
-            if(CheckIfPassable(cellPosition + newCell))
+            if(CheckIfPassable(cellPosition + direction))
             {
-                cellPosition += newCell;
+                cellPosition += direction;
             }
 
             SetAnimation("jump");
@@ -625,8 +624,7 @@ public class player : MonoBehaviour
         // null, so the next 'O' places a new portal.
         Destroy(placedPortal);
 
-        Vector3Int newCell = world.theWorld.myWorld.WorldToCell(transform.position); //Snap to (0.5, 0.5) angle if possible
-        cellPosition = newCell;
+        cellPosition = world.theWorld.myWorld.WorldToCell(transform.position); //Snap to (0.5, 0.5) angle if possible
 
         SetAnimation("port");
 
